@@ -33,8 +33,8 @@ public class ScoreCounter : MonoBehaviour {
 				scoreRate += scoreHistory[i-1];
 				scoreHistory[i] = scoreHistory[i-1];
 			}
-			// Sums the ten past seconds and scales to a minute, though it divides by eleven slots.
-			scoreRate = scoreRate * 60 / scoreHistory.Length;
+			// Sums the ten past seconds and scales to a minute.
+			scoreRate = scoreRate * 60 / (scoreHistory.Length - 1);
 			scoreHistory[0] = 0;
 			lastCount += 1;
 			update = true;

@@ -57,16 +57,14 @@ public class TargetLetterSpawner : MonoBehaviour {
 			TextMesh tmesh = obj.GetComponent<TextMesh>();
 			if (spawnType == SpawnType.MultiLetters){
 				string[] p = {"HELLO", "WORLD", "OCULUS", "RIFT", "UNITY", "RAPID", "PROTO", "TYPING", "FOREST", "PLAIN", "ISLAND", "SWAMP", "MOUNTAIN"};
-				// Random.value can reach 1, which would index past the array end.
-				int index = (int)(p.Length * Random.value);
+				int index = Random.Range(0, p.Length);
 				tmesh.text = p[index];
 				// Word targets are worth point times the word length, e.g. 10×5 for a five-letter
 				// word.
 				tb.point *= tmesh.text.Length;
 			}else{
-				// Uppercase A to Z from 65; a value of 1 from Random.value would give the
-				// character after Z.
-				char c = (char)(65 + (Random.value * 26));
+				// Uppercase A to Z from 65.
+				char c = (char)Random.Range(65, 65 + 26);
 				tmesh.text = c.ToString();	
 				// W needs five hits and is worth ten times the points.
 				if (c == 'W') {

@@ -19,9 +19,8 @@ public class TimeCounter : MonoBehaviour {
 		if (Time.time - lastTime > 1.0){
 			leftTime--;
 			++lastTime;
-			// Round ends one tick after reaching zero; leftTime is clamped back to zero for
-			// display.
-			if (leftTime < 0){
+			// Round ends when the time reaches zero; leftTime is clamped to zero for display.
+			if (leftTime <= 0){
 				leftTime = 0;
 				var timeM = GameObject.Find("TimeManager").GetComponent<TimeManager>();
 				timeM.State = TimeManager.GameState.Ending;
