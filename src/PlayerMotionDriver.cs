@@ -165,7 +165,7 @@ public class PlayerMotionDriver : MonoBehaviour {
 		startTime = Time.time;
 
 		//GameOver
-		timeManager = timeManagerObject.GetComponent<TimeManager>();
+		if (null != timeManagerObject) timeManager = timeManagerObject.GetComponent<TimeManager>();
 
 	}
 	

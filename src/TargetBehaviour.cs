@@ -34,13 +34,14 @@ public class TargetBehaviour : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The lock mark is made on entering range and removed on leaving only when not locked.
+	/// The lock mark is made on entering range, unless locking made one already, and removed on leaving
+	/// only when not locked.
 	/// </summary>
 	public void SetInRange(bool ranged){
 		if (!isLockableTarget) return;
 		if (!isInRange && ranged == true){
 			//lock on
-			SetupLockMark();
+			if (null == lockMark) SetupLockMark();
 		}else if (isInRange && !isLocked && !ranged){
 			//relase
 			Destroy(lockMark);

@@ -46,6 +46,10 @@ public class PlayerTests : Game {
 		Run(1);
 		Assert.True(Marked(second));
 		Assert.False(Marked(third));
+		// Locked and marked out of range, it comes back into range with its one mark.
+		second.transform.position = new Vector3(0, 0, 20);
+		Run(1);
+		Assert.Equal(2, second.GetComponentsInChildren<Transform>().Length);
 	}
 
 	[Fact]
