@@ -178,8 +178,8 @@ public class PlayerMotionDriver : MonoBehaviour {
 		if (wayPoints == null) {return null;}
 		//search Waypoint Parameter from wayPoints child
 		List<WayPointParameters> pts = new List<WayPointParameters>();
-		WayPointParameters head = wayPoints.GetComponent<WayPointParameters>() as WayPointParameters;
-		pts.AddRange(wayPoints.GetComponentsInChildren<WayPointParameters>() as WayPointParameters[]);
+		WayPointParameters head = wayPoints.GetComponent<WayPointParameters>();
+		pts.AddRange(wayPoints.GetComponentsInChildren<WayPointParameters>());
 		// GetComponentsInChildren includes the parent itself, so the head is removed before
 		// sorting and put back at the front.
 		pts.Remove(head);
@@ -282,8 +282,8 @@ public class PlayerMotionDriver : MonoBehaviour {
 			int i;
 			// Maps the time phase to the curve parameter through the arc-length table, so speed
 			// along the curve stays even instead of bunching near the control point.
-			var ts = interPointsList.Keys as IList<float>;
-			var count = (ts as ICollection<float>).Count - 1;
+			var ts = interPointsList.Keys;
+			var count = ts.Count - 1;
 			float adjusted = ph;
 			for(i = count - 1; i >= 0; i--)
 			{
@@ -302,8 +302,7 @@ public class PlayerMotionDriver : MonoBehaviour {
 		
 		
 		// Velocity that lands the body on currentPos after one physics step.
-		Vector3 targetPos = (currentPos - transform.position) / Time.deltaTime;
-		rigidbody.velocity = targetPos;
+		rigidbody.velocity = (currentPos - transform.position) / Time.deltaTime;
 		if (null != debugMarkerObject){
 			debugMarkerObject.transform.position = currentPos;
 		}
