@@ -56,7 +56,7 @@ public class PlayerMotionDriver : MonoBehaviour {
 			if (pts[i+1].pointType == WayPointParameters.PointType.ControlPoint){
 				bezier = true;
 				controlPoint = pts[i+1].transform.position;
-				Gizmos.color = new Color(0, 0, 1);
+				Gizmos.color = Color.blue;
 				Gizmos.DrawLine(pts[i].transform.position, controlPoint);
 				// Removing the control point makes the next endpoint sit at i+1, so the segment
 				// runs endpoint to endpoint with the control point only bending it.
@@ -86,7 +86,7 @@ public class PlayerMotionDriver : MonoBehaviour {
 		for(int i = 0; i < pts.Count; i++)
 		{
 			if (pts[i].upsideObject != null){
-				Gizmos.color = new Color(0,1,0);
+				Gizmos.color = Color.green;
 				Gizmos.DrawLine(pts[i].transform.position, pts[i].upsideObject.transform.position);
 			}
 		}
@@ -263,10 +263,10 @@ public class PlayerMotionDriver : MonoBehaviour {
 			//Calculate Direction Quaternion.
 			way0 = Quaternion.LookRotation(
 				((!bezier) ? pts[currentIndex+1].transform.position : controlPoint) - pts[currentIndex].transform.position,
-			 	(pts[currentIndex].upsideObject != null) ? pts[currentIndex].upsideObject.transform.position - pts[currentIndex].transform.position : new Vector3(0,1,0));
+			 	(pts[currentIndex].upsideObject != null) ? pts[currentIndex].upsideObject.transform.position - pts[currentIndex].transform.position : Vector3.up);
 			way1 = Quaternion.LookRotation(
 				pts[currentIndex+1].transform.position - ((!bezier) ? pts[currentIndex].transform.position : controlPoint),
-				(pts[currentIndex+1].upsideObject != null) ?  pts[currentIndex+1].upsideObject.transform.position - pts[currentIndex+1].transform.position  : new Vector3(0,1,0));
+				(pts[currentIndex+1].upsideObject != null) ?  pts[currentIndex+1].upsideObject.transform.position - pts[currentIndex+1].transform.position  : Vector3.up);
 		}
 		
 		// Still -1 before the first point's time is passed, so nothing moves until then.

@@ -157,6 +157,8 @@ public struct Color {
 	}
 
 	public static Color red { get { return new Color(1, 0, 0); } }
+	public static Color green { get { return new Color(0, 1, 0); } }
+	public static Color blue { get { return new Color(0, 0, 1); } }
 
 	public override string ToString () {
 		return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
