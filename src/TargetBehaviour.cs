@@ -27,8 +27,8 @@ public class TargetBehaviour : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (isInRange || isLocked){
-			GameObject target = GameObject.Find("Player");
-			lockMark.transform.LookAt(target.transform);
+			GameObject player = GameObject.Find("Player");
+			lockMark.transform.LookAt(player.transform);
 			lockMark.transform.rotation = Quaternion.LookRotation(lockMark.transform.up);			
 		}
 	}
